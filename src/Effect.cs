@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Effect : MonoBehaviour 
+{
+	public Animation AnimHandler;
+	void Update()
+	{
+		if(AnimHandler != null && !AnimHandler.isPlaying)
+			Destroy(gameObject);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HudPoint : MonoBehaviour 
+{
+	public Transform HUDpoint;
+}
