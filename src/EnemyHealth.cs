@@ -28,7 +28,7 @@ public class EnemyHealth : IHealth
         float state = CurrentHealth / MaxHealth;
 
         // Change color of object
-        renderer.material.color = Color.Lerp(MinLifeColor, MaxLifeColor, state);
+        GetComponent<Renderer>().material.color = Color.Lerp(MinLifeColor, MaxLifeColor, state);
 
         if (CurrentHealth <= 0)
         {
@@ -40,12 +40,12 @@ public class EnemyHealth : IHealth
     {
         TakeDamage(damage);
 
-        rigidbody.AddForce(dir.normalized * 500);
+        GetComponent<Rigidbody>().AddForce(dir.normalized * 500);
     }
 
     public override void Reset()
     {
         CurrentHealth = MaxHealth;
-        renderer.material.color = MaxLifeColor;
+        GetComponent<Renderer>().material.color = MaxLifeColor;
     }
 }

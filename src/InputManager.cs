@@ -164,11 +164,11 @@ public class InputManager : MonoBehaviour
             }
             if (Input.GetButtonUp("LStickButton" + player))
             {
-                BroadCastEvent(InputEventButton.RStickButtonUp, player);
+                BroadCastEvent(InputEventButton.LStickButtonUp, player);
             }
             if (Input.GetButtonDown("RStickButton" + player))
             {
-                BroadCastEvent(InputEventButton.LStickButton, player);
+                BroadCastEvent(InputEventButton.RStickButton, player);
             }
             if (Input.GetButtonUp("RStickButton" + player))
             {
@@ -236,13 +236,13 @@ public class InputManager : MonoBehaviour
             if (Input.GetAxis("DPadHorizontal" + player) != _dpadAxisLastX[player - 1])
             {
                 _dpadAxisLastX[player - 1] = Input.GetAxis("DPadHorizontal" + player);
-                BroadCastEvent(InputEventAxis.DPadVertical, _dpadAxisLastX[player - 1], player);
+                BroadCastEvent(InputEventAxis.DpadHorizontal, _dpadAxisLastX[player - 1], player);
             }
             
-            if (Input.GetAxis("DPadHorizontal" + player) != _dpadAxisLastY[player - 1])
+            if (Input.GetAxis("DPadVertical" + player) != _dpadAxisLastY[player - 1])
             {
-                _dpadAxisLastY[player - 1] = Input.GetAxis("DPadHorizontal" + player);
-                BroadCastEvent(InputEventAxis.DpadHorizontal, _dpadAxisLastY[player - 1], player);
+                _dpadAxisLastY[player - 1] = Input.GetAxis("DPadVertical" + player);
+                BroadCastEvent(InputEventAxis.DPadVertical, _dpadAxisLastY[player - 1], player);
             }
 
             #endregion

@@ -56,7 +56,7 @@ public class SwitchAnimate : MonoBehaviour
     {
         if (speed < 0)
         {
-            AnimationComponent[animationName].time = AnimationComponent.animation[animationName].length;
+            AnimationComponent[animationName].time = AnimationComponent[animationName].length;
             AnimationComponent[animationName].speed = speed;
         }
         else
@@ -88,9 +88,9 @@ public class SwitchAnimate : MonoBehaviour
     private void ResetAnimation()
     {
         AnimationComponent.gameObject.SampleAnimation(AnimationComponent[AnimationNamePositive].clip,
-            AnimationSpeedPositive < 0 ? AnimationComponent.animation[AnimationNamePositive].length : 0);
+            AnimationSpeedPositive < 0 ? AnimationComponent[AnimationNamePositive].length : 0);
         AnimationComponent.gameObject.SampleAnimation(AnimationComponent[AnimationNameNegative].clip,
-            AnimationSpeedNegative < 0 ? AnimationComponent.animation[AnimationNameNegative].length : 0);
+            AnimationSpeedNegative < 0 ? AnimationComponent[AnimationNameNegative].length : 0);
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class SwitchAnimate : MonoBehaviour
         }
 
         // Check if we're not playing
-        if (animation.isPlaying)
+        if (AnimationComponent.isPlaying)
         {
             return;
         }

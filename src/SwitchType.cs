@@ -1,0 +1,8 @@
+/// <summary>
+/// The direction SwitchUpDown slides its items.
+/// </summary>
+public enum SwitchType
+{
+    Up,
+    Down
+}
