@@ -95,4 +95,40 @@ public class PathTests : Scene
         Near(target.position, Object.FindObjectOfType<followObject>().transform.position);
         Near(new Vector3(0.6f, 0, 0.8f), eye.transform.forward);
     }
+
+    [Fact]
+    public void CameraFollowsItsPathTowardTheTargetAtTheCurvesSpeed()
+    {
+        var mover = Add<CameraDoublePathMovement>("camera");
+        mover.TrackingPath = Line(Vector3.zero, Vector3.zero, new Vector3(10, 0, 0));
+        mover.CameraPath = Line(new Vector3(0, 5, -10), Vector3.zero, new Vector3(10, 0, 0));
+        mover.transform.position = new Vector3(0, 5, -10);
+        (mover.TargetTransform, mover.FocusOffsett) = (new GameObject("target").transform, Vector3.up);
+        mover.TargetTransform.position = new Vector3(5, 0, 0);
+        (mover.SpeedCurve, mover.Speed) = (AnimationCurve.Linear(0, 1, 1, 1), 10);
+        Steps(1);
+        Near(new Vector3(1, 5, -10), mover.transform.position);
+        Near((new Vector3(5, 1, 0) - mover.transform.position).normalized, mover.transform.forward);
+        Steps(10);
+        Near(new Vector3(5, 5, -10), mover.transform.position);
+        (mover.Limit, mover.MaxT) = (true, 0.2f);
+        Steps(10);
+        Near(mover.CameraPath.Point(0.2f), mover.transform.position);
+    }
+
+    [Fact]
+    public void FrustrumPlanesSitOnTheCamerasSidePlanes()
+    {
+        var cam = MainCamera(new Vector3(0, 0, -5));
+        var planes = Add<FrustrumPlanes>();
+        (planes.LeftPlane, planes.RightPlane, planes.LeftTarget, planes.RightTarget) = (T(), T(), T(), T());
+        planes.LeftTarget.position = planes.RightTarget.position = new Vector3(0, 0, 10);
+        Steps(1);
+        var left = cam.WorldToScreenPoint(planes.LeftPlane.position);
+        var right = cam.WorldToScreenPoint(planes.RightPlane.position);
+        Assert.InRange(left.x, -0.1f, 0.1f);
+        Assert.InRange(right.x, 1919.9f, 1920.1f);
+        Near(GeometryUtility.CalculateFrustumPlanes(cam)[0].normal, planes.LeftPlane.up);
+        Assert.True(planes.LeftPlane.up.x > 0.5f && planes.RightPlane.up.x < -0.5f);
+    }
 }
