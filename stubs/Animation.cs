@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Animation playback of clips without curves, Animator parameters, Renderer,
 // Material and ParticleSystem.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,6 +12,7 @@ namespace UnityEngine
         public float length;
     }
 
+    [Serializable]
     public class AnimationState
     {
         public string name;
