@@ -170,7 +170,7 @@ namespace UnityEngine
         /// <summary>Copies a GameObject with its children and components; references into the copy point at the copies.</summary>
         internal static Object Clone(Object original)
         {
-            var root = original is Component oc ? oc.gameObject : (GameObject)original;
+            var root = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             void Map(GameObject go)
             {
@@ -195,7 +195,7 @@ namespace UnityEngine
             rootCopy.transform._parent = null;
             rootCopy.transform.localPosition = root.transform.position;
             rootCopy.transform.localRotation = root.transform.rotation;
-            return map[original];
+            return rootCopy;
         }
 
         static object Copy(object value, Dictionary<Object, Object> map)

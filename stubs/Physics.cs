@@ -114,7 +114,6 @@ namespace UnityEngine
     {
         public int value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static implicit operator int(LayerMask m) => m.value;
     }
 
     public static class Physics
