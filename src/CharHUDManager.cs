@@ -33,6 +33,7 @@ public class CharHUDManager : MonoBehaviour
 
     public void SetColor(Color color)
     {
+        HUDColor.PlayerColor = color;
         HUDColor.ChangeColor(color);
     }
 

@@ -139,6 +139,7 @@ public class MenuTests : Scene
         hud.SetName("Ann");
         hud.SetHP(30);
         hud.SetAP(7);
+        Steps(1);
         Assert.All(hud.HUDColor.ListOfComponents, i => Assert.Equal(Color.green, i.color));
         Assert.Equal(("Ann", 30f, 7f), (hud.PlayerName.text, hud.HpSlider.value, hud.ApSlider.value));
     }

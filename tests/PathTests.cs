@@ -28,6 +28,7 @@ public class PathTests : Scene
         path.Loop = true;
         Assert.Equal(3, path.MaxT);
         Near(new Vector3(3, 0, 1), path.Point(2.5f));
+        Assert.InRange(path.ClosestPoint(path.Point(2.9f) + Vector3.up, new Vector3(1, 0, 1)), 2.89f, 2.91f);
     }
 
     [Fact]

@@ -64,17 +64,19 @@ namespace SplinePath
             lDistance = float.MaxValue;
             float result = 0.0f;
             // Refines around the nearest node by sampling one segment either side in steps of
-            // 0.001; with nearest node 3 that is t from 2 to 4, cut at MaxT, about 2000 calls to
-            // Point.
-            for (float i = Mathf.Max(0, nIndex - 1); i <= Mathf.Min(MaxT, nIndex + 1); i += 0.001f)
+            // 0.001; with nearest node 3 that is t from 2 to 4, about 2000 calls to Point. An open
+            // path cuts the window at 0 and MaxT; a looped one wraps it, so node 0 also samples
+            // the closing segment from MaxT - 1 to MaxT.
+            for (float i = Loop ? nIndex - 1 : Mathf.Max(0, nIndex - 1); i <= (Loop ? nIndex + 1 : Mathf.Min(MaxT, nIndex + 1)); i += 0.001f)
             {
-                Vector3 p = Point(i);
+                float t = Loop ? (i + MaxT) % MaxT : i;
+                Vector3 p = Point(t);
                 p.Scale(mask);
                 var dist = (pos - p).sqrMagnitude;
 
                 if (dist < lDistance)
                 {
-                    result = i;
+                    result = t;
                     lDistance = dist;
                 }
             }
