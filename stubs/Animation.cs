@@ -40,9 +40,8 @@ namespace UnityEngine
         /// <summary>Stops the others and plays the named state from its current time.</summary>
         public bool Play(string animation)
         {
+            if (this[animation] == null && clip != null && animation == clip.name) AddClip(clip, animation);
             var state = this[animation];
-            if (state == null && clip != null && animation == clip.name) AddClip(clip, animation);
-            state = this[animation];
             if (state == null) return false;
             foreach (var s in states) s.playing = s == state;
             return true;
