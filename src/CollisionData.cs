@@ -130,7 +130,7 @@ public class CollisionData : MonoBehaviour
 	{
 		_startPos = _hasOrigin ? _origin : transform.position;
 		Vector3 backup = _hasNoneRelativeDirection ? _noneRelativeDirection : transform.TransformDirection(Direction);
-		_startPos = _startPos + (_hasNoneRelativeDirection ? Vector3.up : transform.up * Height) + backup * OffsetX;
+		_startPos = _startPos + (_hasNoneRelativeDirection ? Vector3.up * Height : transform.up * Height) + backup * OffsetX;
 		_endPos = _startPos + backup * Distance;
 		var rc = UnityEngine.Physics.SphereCastAll(_startPos, Radius, backup, Distance, AffectedLayers.value);
 		foreach (var raycastHit in rc)

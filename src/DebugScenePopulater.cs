@@ -38,7 +38,10 @@ public class DebugScenePopulater : MonoBehaviour
             LoadingScreen = FindObjectOfType<LoadLevel>();
         }
 
-        Populate();
+        if (Application.isPlaying)
+        {
+            Populate();
+        }
     }
 
     void Update()

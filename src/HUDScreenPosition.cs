@@ -44,6 +44,7 @@ public class HUDScreenPosition : MonoBehaviour
     public void SetTargetTween(Transform from, Transform to)
     {
         _tween = true;
+        time = 0;
         _tweenStart = from;
         _tweenEnd = to;
     }

@@ -137,7 +137,7 @@ public class InputManager : MonoBehaviour
             {
                 BroadCastEvent(InputEventButton.YButtonUp, player);
             }
-            if (Input.GetButtonDown("Start" + player))
+            if (Input.GetButtonUp("Start" + player))
             {
                 BroadCastEvent(InputEventButton.StartButtonUp, player);
             }

@@ -25,6 +25,7 @@ public class PositionHandler : MonoBehaviour {
         // if this is a path - calc path position
         var objs = (path != null) ? trans.Select(x => path.ClosestPosition(x.position, Vector3.one)) : trans.Select(x => x.position);
         var pos_list = objs as IList<Vector3> ?? objs.ToList();
+        if (pos_list.Count() == 0) return;
 
         foreach (var pos in pos_list) sum += pos;
 

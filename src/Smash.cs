@@ -54,6 +54,7 @@ public class Smash : RPGSkill
         _spawnPosition = transform.position + transform.forward*(DistanceBetweenPillars/2);
         dir = transform.forward;
         StartCoroutine("InstansiatePillar");
+        StopCoroutine("UpdateCollision");
         StartCoroutine("UpdateCollision");
     }
 
@@ -64,7 +65,10 @@ public class Smash : RPGSkill
             // casting down
             Ray r = new Ray(_spawnPosition + Vector3.up*2, -_lastSpawnNormal);
             RaycastHit hit;
-            Physics.Raycast(r, out hit, 10, SpawnLayer.value);
+            if (!Physics.Raycast(r, out hit, 10, SpawnLayer.value))
+            {
+                yield break;
+            }
             Vector3 pos = hit.point + Vector3.up*0.3f;
 
             Vector3 normal = hit.normal;
@@ -97,18 +101,21 @@ public class Smash : RPGSkill
 
     private IEnumerator UpdateCollision()
     {
-        for (int i = 0; i < _collisions.Count; i++)
+        while (true)
         {
-            if (_collisions[i] == null)
+            for (int i = 0; i < _collisions.Count; i++)
             {
-                _collisions.RemoveAt(i);
+                if (_collisions[i] == null)
+                {
+                    _collisions.RemoveAt(i--);
+                }
+                else
+                {
+                    ApplyDamage(_collisions[i].GetGameObjectsWithTag(AffectedTag));
+                }
             }
-            else
-            {
-                ApplyDamage(_collisions[i].GetGameObjectsWithTag(AffectedTag));
-            }
+            yield return new WaitForSeconds(TimeBetweenDamga);
         }
-        yield return new WaitForSeconds(TimeBetweenDamga);
     }
 
     private void ApplyDamage(IEnumerable<GameObject> affacted, Vector3 direction)

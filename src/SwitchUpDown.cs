@@ -62,7 +62,7 @@ public class SwitchUpDown : MonoBehaviour
         _toMoveOut = _objectList[_currentIndex];
         _toMoveIn = _objectList[getIndex(type, type == SwitchType.Down ? _currentIndex + 1 : _currentIndex - 1)];
 
-        var outVec = new Vector3(0, _objectList[0].lossyScale.y*Distance, 0);
+        var outVec = new Vector3(0, _objectList[0].lossyScale.y*_objectList[0].rect.height*Distance, 0);
 
         _startIn = MiddlePos.position + (type == SwitchType.Down ? outVec : -outVec);
         _startOut = _destinationIn = MiddlePos.position;
@@ -125,7 +125,7 @@ public class SwitchUpDown : MonoBehaviour
             else
             {
                 var timeSince = (Time.time - _startTime)*Speed;
-                var traveled = timeSince/_objectList[0].rect.height*Distance;
+                var traveled = timeSince/(_objectList[0].rect.height*Distance);
                 _toMoveOut.position = Vector3.Lerp(_startOut, _destinationOut, traveled);
                 _toMoveIn.position = Vector3.Lerp(_startIn, _destinationIn, traveled);
             }

@@ -150,13 +150,21 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)EngineLoop.Find(GetType(), methodName, 0).Invoke(this, null));
+        public Coroutine StartCoroutine(string methodName)
+        {
+            var co = StartCoroutine((IEnumerator)EngineLoop.Find(GetType(), methodName, 0).Invoke(this, null));
+            co.name = methodName;
+            return co;
+        }
+
+        public void StopCoroutine(string methodName) => EngineLoop.coroutines.RemoveAll(c => c.owner == this && c.name == methodName);
     }
 
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string name;
         internal float resumeAt;
         internal int resumeFrame;
     }

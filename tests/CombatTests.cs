@@ -187,5 +187,9 @@ public class CombatTests : Scene
         Assert.Same(a.gameObject, data.GetGameObjectsWithName("a").Single());
         data.OnlyForward = false;
         Assert.Equal(new[] { "behind", "b", "a" }, data.GetGameObjectsWithTagInOrderDepth("Enemy").Select(o => o.name));
+        data.Height = 3;
+        data.SetNoneRelativeDirection(Vector3.forward);
+        Steps(1);
+        Assert.Empty(data.GetGameObjectsWithTag("Enemy"));
     }
 }

@@ -91,9 +91,9 @@ public class MenuTests : Scene
         Steps(1);
         switcher.ActivateL1();
         Steps(1, 0.5f);
-        Near(new Vector3(0, 0.5f, 0), items[1].position);
+        Near(new Vector3(0, 50, 0), items[1].position);
         Steps(2, 0.5f);
-        Near(new Vector3(0, -1, 0), items[0].position);
+        Near(new Vector3(0, -100, 0), items[0].position);
         Near(Vector3.zero, items[1].position);
         switcher.ActivateR1();
         switcher.ActivateR1();

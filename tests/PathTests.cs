@@ -65,6 +65,9 @@ public class PathTests : Scene
         handler.path = Line(new Vector3(0, 0, 2), Vector3.zero, new Vector3(12, 0, 0));
         Steps(1);
         Near(new Vector3(10, 0, 2), handler.Righttmost.position);
+        handler.Transforms.ForEach(t => t.gameObject.SetActive(false));
+        Steps(1);
+        Near(new Vector3(10, 0, 2), handler.Righttmost.position);
     }
 
     [Fact]

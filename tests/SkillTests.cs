@@ -61,21 +61,31 @@ public class SkillTests : Scene
     [Fact]
     public void SmashRaisesPillarsAlongTheGroundThatDamage()
     {
-        Add<BoxCollider>("ground").size = new Vector3(100, 1, 100);
+        Add<BoxCollider>("ground").size = new Vector3(100, 1, 12);
         Object.FindObjectOfType<BoxCollider>().transform.position = new Vector3(0, -0.5f, 0);
         var smash = Add<Smash>("smash");
-        (smash.NumberOfPillars, smash.SpawnLayer, smash.AffectedLayer, smash.Damage) = (3, 1, 1 << 8, 10);
+        (smash.NumberOfPillars, smash.SpawnLayer, smash.AffectedLayer, smash.Damage) = (4, 1, 1 << 8, 10);
         smash.SlashPrefabs.Add(Add<HudPoint>("pillar").gameObject);
         var enemy = Enemy(new Vector3(0, 1, 3));
+        var rock = Add<Health>("rock");
+        (rock.tag, rock.gameObject.layer, rock.transform.position) = ("Enemy", 8, new Vector3(0, 1, -1));
+        rock.gameObject.AddComponent<SphereCollider>();
         Steps(1);
         smash.Activate();
         Steps(5);
         Assert.Equal(2, Object.FindObjectsOfType<HudPoint>().Length);
+        Assert.Equal(30, rock.CurrentHealth);
         Steps(10);
         Assert.Equal(new[] { 1f, 3f }, Object.FindObjectsOfType<HudPoint>().Skip(1).Select(p => p.transform.position.z));
         Steps(10);
         Near(new Vector3(0, 0.3f, 5), Object.FindObjectsOfType<HudPoint>()[3].transform.position);
-        Assert.Equal(40, enemy.Health.CurrentHealth);
+        Assert.Equal(30, enemy.Health.CurrentHealth);
         Assert.True(enemy.transform.position.y > 10);
+        Steps(10);
+        Assert.Equal(4, Object.FindObjectsOfType<HudPoint>().Length);
+        rock.CurrentHealth = 50;
+        smash.Activate();
+        Steps(5);
+        Assert.Equal(10, rock.CurrentHealth);
     }
 }
