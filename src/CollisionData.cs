@@ -129,10 +129,10 @@ public class CollisionData : MonoBehaviour
 	private void GetData()
 	{
 		_startPos = _hasOrigin ? _origin : transform.position;
-		Vector3 backup = _hasNoneRelativeDirection ? _noneRelativeDirection : transform.TransformDirection(Direction);
-		_startPos = _startPos + (_hasNoneRelativeDirection ? Vector3.up * Height : transform.up * Height) + backup * OffsetX;
-		_endPos = _startPos + backup * Distance;
-		var rc = UnityEngine.Physics.SphereCastAll(_startPos, Radius, backup, Distance, AffectedLayers.value);
+		Vector3 direction = _hasNoneRelativeDirection ? _noneRelativeDirection : transform.TransformDirection(Direction);
+		_startPos = _startPos + (_hasNoneRelativeDirection ? Vector3.up * Height : transform.up * Height) + direction * OffsetX;
+		_endPos = _startPos + direction * Distance;
+		var rc = UnityEngine.Physics.SphereCastAll(_startPos, Radius, direction, Distance, AffectedLayers.value);
 		foreach (var raycastHit in rc)
 		{
 			_objects.Add(raycastHit);
